@@ -96,7 +96,9 @@ public class RaceTests {
         Drive(ai, 1);
         Assert.Equal((1, 1), (ai.Summari, ai.Cur_lap));
         Assert.Same(ring[1].transform, ai.GetComponent<CarAIControl>().target);
-        Drive(ai, 2);
+        Engine.Run(8);
+        Assert.Equal(2, ai.Summari);
+        Drive(ai, 1);
         Assert.Contains(ai.GetComponent<CarAIControl>().target, new[] { ring[3].transform, ring[4].transform });
         Drive(ai, 10);
         Assert.Equal((13, 2), (ai.Summari, ai.Cur_lap));

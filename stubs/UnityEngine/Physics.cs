@@ -2,7 +2,6 @@
 // spheres; no gravity and no collision response.
 using System;
 using System.Collections.Generic;
-using System.Linq;
 
 namespace UnityEngine {
     public enum ForceMode { Force, Impulse }
@@ -28,13 +27,11 @@ namespace UnityEngine {
     public static class Physics {
         static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 
-        static List<T> Live<T>() { return Engine.scene.Where(g => g.activeSelf).SelectMany(g => g.comps).OfType<T>().ToList(); }
-
         // The nearest collider that the ray enters within maxDistance; one it starts inside is not hit.
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance) {
             hitInfo = new RaycastHit();
             Vector3 d = direction.normalized;
-            foreach (Collider c in Live<Collider>()) {
+            foreach (Collider c in Object.FindObjectsOfType<Collider>()) {
                 Vector3 m = origin - c.transform.position;
                 float b = Vector3.Dot(m, d), q = Vector3.Dot(m, m) - c.radius * c.radius;
                 float t = -b - (float)Math.Sqrt(b * b - q);
@@ -48,11 +45,11 @@ namespace UnityEngine {
         }
 
         internal static void Step() {
-            foreach (Rigidbody r in Live<Rigidbody>()) r.transform.position += r.velocity * Time.fixedDeltaTime;
-            List<Collider> all = Live<Collider>();
+            foreach (Rigidbody r in Object.FindObjectsOfType<Rigidbody>()) r.transform.position += r.velocity * Time.fixedDeltaTime;
+            Collider[] all = Object.FindObjectsOfType<Collider>();
             var now = new HashSet<(Collider, Collider)>();
-            for (int i = 0; i < all.Count; i++) {
-                for (int j = i + 1; j < all.Count; j++) {
+            for (int i = 0; i < all.Length; i++) {
+                for (int j = i + 1; j < all.Length; j++) {
                     Collider a = all[i], b = all[j];
                     Vector3 ab = b.transform.position - a.transform.position;
                     if (ab.magnitude >= a.radius + b.radius || !now.Add((a, b)) || touching.Contains((a, b))) continue;

@@ -52,8 +52,8 @@ namespace UnityEngine {
     }
 
     public struct Color {
-        public float r, g, b, a;
-        public Color(float r, float g, float b) { this.r = r; this.g = g; this.b = b; a = 1; }
+        public float r, g, b;
+        public Color(float r, float g, float b) { this.r = r; this.g = g; this.b = b; }
     }
 
     public static class Random {
@@ -116,7 +116,6 @@ namespace UnityEngine {
         public Vector2 mainTextureOffset;
         public Material() { }
         public Material(Material source) {
-            name = source.name;
             mainTextureOffset = source.mainTextureOffset;
             colors = new Dictionary<string, Color>(source.colors);
         }
