@@ -84,7 +84,7 @@ public class AdsManager : MonoBehaviour {
 	
 	// Enable AdMob
 	void EnableAdMob() {
-		if (useAdMob) {
+		if (useAdMob && !AdMobEnabled) {
 			RequestBanner();
 			AdMobEnabled = true;
 		}
@@ -245,6 +245,10 @@ public class AdsManager : MonoBehaviour {
 		string adUnitId = "unexpected_platform";
 		#endif
 		
+		// Destroy the previous interstitial.
+		if (interstitial != null) {
+			interstitial.Destroy();
+		}
 		// Initialize an InterstitialAd.
 		interstitial = new InterstitialAd(adUnitId);
 		// Called when an ad request has successfully loaded.
@@ -337,6 +341,7 @@ public class AdsManager : MonoBehaviour {
 	{
 		print("HandleInterstitialFailedToLoad event received with message: "
 		      + args.Message);
+		interstitialRequested = false;
 	}
 	
 	// Interstitial open

@@ -78,8 +78,8 @@ public class LastOtmetka : MonoBehaviour {
     }
 
     public void SetLastOtmetka(Transform otmetka) {
-        // Only the first checkpoint or the expected next one counts as progress.
-        if (last_otm == null || next_otm.GetInstanceID() == otmetka.GetInstanceID()) {
+        // Only the first checkpoint or one of the last one's next ways counts as progress.
+        if (last_otm == null || System.Array.IndexOf(last_otm.GetComponent<Otmetka>().posible_way, otmetka.GetComponent<Otmetka>()) >= 0) {
             summari++;
             ShowCurPlace.SendSum(this);
             // The Start checkpoint is found by its object name.

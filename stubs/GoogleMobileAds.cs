@@ -1,5 +1,6 @@
-// Stand-in for the Google Mobile Ads plug-in (GoogleMobileAds.Api): no ad network; every request fills,
-// and a shown interstitial is shut at once, as by a user.
+// Stand-in for the Google Mobile Ads plug-in (GoogleMobileAds.Api): no ad network; every request made
+// online fills, one made offline fails at the frame's end, and a shown interstitial is shut at once, as
+// by a user.
 using System;
 
 namespace GoogleMobileAds.Api {
@@ -29,6 +30,10 @@ namespace GoogleMobileAds.Api {
         public event EventHandler<AdFailedToLoadEventArgs> AdFailedToLoad;
 
         public void LoadAd(AdRequest request) {
+            if (UnityEngine.Application.internetReachability == UnityEngine.NetworkReachability.NotReachable) {
+                UnityEngine.Engine.Later(0, () => AdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs { Message = "Network Error" }));
+                return;
+            }
             loaded = true;
             AdLoaded?.Invoke(this, EventArgs.Empty);
         }
@@ -38,11 +43,12 @@ namespace GoogleMobileAds.Api {
             loaded = false;
             AdClosed?.Invoke(this, EventArgs.Empty);
         }
+
+        public void Destroy() { loaded = false; }
     }
 
     public class BannerView : Ad {
         public BannerView(string adUnitId, AdSize adSize, AdPosition position) { }
-        public void Destroy() { loaded = false; }
     }
 
     public class InterstitialAd : Ad {

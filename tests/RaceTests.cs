@@ -100,8 +100,11 @@ public class RaceTests {
         Assert.Equal(2, ai.Summari);
         Drive(ai, 1);
         Assert.Contains(ai.GetComponent<CarAIControl>().target, new[] { ring[3].transform, ring[4].transform });
+        // The branch that the game did not pick counts too.
+        ai.transform.position = (ai.GetComponent<CarAIControl>().target == ring[3].transform ? ring[4] : ring[3]).transform.position;
+        Engine.Run(0.02f);
         Drive(ai, 10);
-        Assert.Equal((13, 2), (ai.Summari, ai.Cur_lap));
+        Assert.Equal((14, 2), (ai.Summari, ai.Cur_lap));
     }
 
     [Fact]
@@ -305,13 +308,16 @@ public class RaceTests {
         Assert.Equal("", log.ToString());
         Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
         Engine.Run(0.04f);
-        Assert.Contains("HandleAdLoaded", log.ToString());
+        Assert.Single(Regex.Matches(log.ToString(), "HandleAdLoaded"));
         Assert.Contains("HandleInterstitialLoaded", log.ToString());
 
+        // The interstitial asked for after this one is shown fails offline and is asked for again online.
+        Application.internetReachability = NetworkReachability.NotReachable;
         Engine.Pause(true);
         Assert.True(application.pause);
         Engine.Run(0.1f);
         Engine.Pause(false);
+        Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
         Engine.Run(0.04f);
         Assert.False(application.pause);
         Engine.Pause(true);
