@@ -13,7 +13,7 @@ public class MaterialMove : MonoBehaviour {
         if (arrow.mainTextureOffset.y > 1) {
             arrow.mainTextureOffset = new Vector2(0, 0);
         } else {
-            arrow.mainTextureOffset = new Vector2(0, arrow.mainTextureOffset.y + Time.fixedDeltaTime); ;
+            arrow.mainTextureOffset = new Vector2(0, arrow.mainTextureOffset.y + Time.fixedDeltaTime);
         }
     }
 }
