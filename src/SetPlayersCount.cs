@@ -4,14 +4,14 @@ public class SetPlayersCount : MonoBehaviour {
     int max = 40;
     int min = 2;
     void Start() {
-        int lc = PlayerPrefs.GetInt("players_count");
+        int pc = PlayerPrefs.GetInt("players_count");
         // A missing key reads as 0, so this defaults to 20 cars.
-        if (lc == 0) lc = 20;
-        if (lc < min) lc = min;
-        if (lc > max) lc = max;
-        PlayerPrefs.SetInt("players_count", lc);
-        GetComponent<UnityEngine.UI.Text>().text = "" + lc;
-        CarsGenerator.count = lc;
+        if (pc == 0) pc = 20;
+        if (pc < min) pc = min;
+        if (pc > max) pc = max;
+        PlayerPrefs.SetInt("players_count", pc);
+        GetComponent<UnityEngine.UI.Text>().text = "" + pc;
+        CarsGenerator.count = pc;
     }
 
     void Update() {
@@ -22,16 +22,16 @@ public class SetPlayersCount : MonoBehaviour {
     /// Start clamps the stored value to 2..40 and pushes it to CarsGenerator.count.
     /// </summary>
     public void Up() {
-        int lc = PlayerPrefs.GetInt("players_count");
-        lc += 1;
-        PlayerPrefs.SetInt("players_count", lc);
+        int pc = PlayerPrefs.GetInt("players_count");
+        pc += 1;
+        PlayerPrefs.SetInt("players_count", pc);
         Start();
     }
 
     public void Dvn() {
-        int lc = PlayerPrefs.GetInt("players_count");
-        lc -= 1;
-        PlayerPrefs.SetInt("players_count", lc);
+        int pc = PlayerPrefs.GetInt("players_count");
+        pc -= 1;
+        PlayerPrefs.SetInt("players_count", pc);
         Start();
     }
 }
